@@ -23,7 +23,7 @@ namespace APS.Utilities
 
     public class DatabaseConnection : IDisposable
     {
-        public bool IsOpen { get { return Medilink.DatabasePath != null && Directory.Exists(Medilink.DatabasePath); } }
+        public bool IsOpen { get { return Directory.Exists(Medilink.DatabasePath); } }
 
         public void Dispose() { }
     }
