@@ -130,6 +130,12 @@ namespace SplitProvider2
                 // replaces. For example, selecting ids 7, 3 and 12 gives {1:7, 2:3, 3:12}.
                 Dictionary<int, int> providerUpates = userData.ProviderIds.ToDictionary(id => currIndex++);
 
+                // Each old id is first set to the negative of its new id and only then to the new id,
+                // so no update matches an id that an earlier one has just set. Selecting ids 2 and 1
+                // gives {-1:2, -2:1} and then {1:-1, 2:-2}.
+                List<KeyValuePair<int, int>> providerUpdateSteps = providerUpates.Select(update => new KeyValuePair<int, int>(-update.Key, update.Value))
+                    .Concat(providerUpates.Select(update => new KeyValuePair<int, int>(update.Key, -update.Key))).ToList();
+
                 // Add PATIENT.DB here because it's too difficult to track down its provider id references
                 string[] providerIdFields = new string[] { "PROVIDER INDEX", "PROVIDERINDEX", "PROVIDERID" };
                 string[] skipTables = new string[] { "PATIENT.DB" };
@@ -173,10 +179,19 @@ namespace SplitProvider2
                                     tableConnection.StartQuery(sqlDelete);
                                     tableConnection.EndQuery();
                                 }
+                                else if (userData.SequentialIds)
+                                {
+                                    // Kept records of other providers lose their provider id first,
+                                    // or renumbering would give them to a selected provider.
+                                    string sqlClear = string.Format("UPDATE '{0}' T SET T.'{1}' = NULL WHERE T.'{1}' NOT IN ({2})", tableConnection.TableName, providerIdField, providerList);
+
+                                    tableConnection.StartQuery(sqlClear);
+                                    tableConnection.EndQuery();
+                                }
 
                                 if (userData.SequentialIds)
                                 {
-                                    foreach (KeyValuePair<int, int> providerUpdate in providerUpates)
+                                    foreach (KeyValuePair<int, int> providerUpdate in providerUpdateSteps)
                                     {
                                         // sequence remaining ids
                                         string sqlUpdate = string.Format("UPDATE '{0}' T SET T.'{1}' = {2} WHERE T.'{3}' = {4}",

@@ -1,4 +1,4 @@
-// Stand-in for the maker's APS library and its database engine: runs on a table file exactly the two
+// Stand-in for the maker's APS library and its database engine: runs on a table file exactly the three
 // Local SQL statements the program sends. A field the table lacks changes nothing, and a blank value
 // is NULL, which matches neither NOT IN nor =.
 using System;
@@ -11,6 +11,7 @@ namespace APS.Objects.ParadoxTables
     public class TableConnection : IDisposable
     {
         private static readonly Regex DeleteNotIn = new Regex(@"^DELETE FROM '[^']*' T WHERE T\.'([^']*)' NOT IN \(([^)]*)\)$");
+        private static readonly Regex ClearNotIn = new Regex(@"^UPDATE '[^']*' T SET T\.'([^']*)' = NULL WHERE T\.'\1' NOT IN \(([^)]*)\)$");
         private static readonly Regex UpdateWhere = new Regex(@"^UPDATE '[^']*' T SET T\.'([^']*)' = (\S+) WHERE T\.'([^']*)' = (\S+)$");
         private readonly TableFile _table;
 
@@ -27,15 +28,20 @@ namespace APS.Objects.ParadoxTables
         public void StartQuery(string sql)
         {
             Match delete = DeleteNotIn.Match(sql);
+            Match clear = ClearNotIn.Match(sql);
             Match update = UpdateWhere.Match(sql);
+            Match notIn = delete.Success ? delete : clear;
 
-            if (delete.Success)
+            if (notIn.Success)
             {
-                int field = _table.Fields.IndexOf(delete.Groups[1].Value);
-                string[] keep = delete.Groups[2].Value.Split(',').Select(value => value.Trim()).ToArray();
+                int field = _table.Fields.IndexOf(notIn.Groups[1].Value);
+                string[] keep = notIn.Groups[2].Value.Split(',').Select(value => value.Trim()).ToArray();
 
-                if (field >= 0)
+                if (field >= 0 && delete.Success)
                     _table.Records.RemoveAll(record => record[field].Length > 0 && !keep.Contains(record[field]));
+                else if (field >= 0)
+                    foreach (string[] record in _table.Records.Where(record => record[field].Length > 0 && !keep.Contains(record[field])))
+                        record[field] = string.Empty;
             }
             else if (update.Success)
             {

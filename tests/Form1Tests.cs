@@ -167,13 +167,15 @@ namespace SplitProvider2.Tests
         [Fact]
         public void GoWithSequentialIdsRenumbersTheKeptProvidersEverywhere()
         {
-            Go(true, false, 2, 3);
+            WriteTable("PROVIDER.DB", "PROVIDERID\tNAME", "3\tDr Clarke", "1\tDr Adams", "2\tDr Brown", "0\tDr Dean");
 
-            Assert.Equal(new[] { "2", "1" }, Column("PROVIDER.DB", "PROVIDERID"));
-            Assert.Equal(new[] { "2", "", "1" }, Column("APPOINT.DB", "PROVIDERINDEX"));
-            Assert.Equal(new[] { "1", "1", "2", "" }, Column("PATIENT.DB", "PROVIDER INDEX"));
-            Assert.Equal(new[] { "Dr Brown", "Dr Clarke" }, Listed());
-            Assert.Equal(new[] { 1, 2 }, List.Items.Cast<Provider>().Select(provider => provider.Id));
+            Go(true, false, 0, 1, 3);
+
+            Assert.Equal(new[] { "3", "2", "1" }, Column("PROVIDER.DB", "PROVIDERID"));
+            Assert.Equal(new[] { "2", "3", "" }, Column("APPOINT.DB", "PROVIDERINDEX"));
+            Assert.Equal(new[] { "2", "", "3", "" }, Column("PATIENT.DB", "PROVIDER INDEX"));
+            Assert.Equal(new[] { "Dr Dean", "Dr Adams", "Dr Clarke" }, Listed());
+            Assert.Equal(new[] { 1, 2, 3 }, List.Items.Cast<Provider>().Select(provider => provider.Id));
         }
 
         [Fact]
