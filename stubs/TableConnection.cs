@@ -28,19 +28,19 @@ namespace APS.Objects.ParadoxTables
         public void StartQuery(string sql)
         {
             Match delete = DeleteNotIn.Match(sql);
-            Match clear = ClearNotIn.Match(sql);
+            Match notIn = delete.Success ? delete : ClearNotIn.Match(sql);
             Match update = UpdateWhere.Match(sql);
-            Match notIn = delete.Success ? delete : clear;
 
             if (notIn.Success)
             {
                 int field = _table.Fields.IndexOf(notIn.Groups[1].Value);
                 string[] keep = notIn.Groups[2].Value.Split(',').Select(value => value.Trim()).ToArray();
+                Predicate<string[]> other = record => field >= 0 && record[field].Length > 0 && !keep.Contains(record[field]);
 
-                if (field >= 0 && delete.Success)
-                    _table.Records.RemoveAll(record => record[field].Length > 0 && !keep.Contains(record[field]));
-                else if (field >= 0)
-                    foreach (string[] record in _table.Records.Where(record => record[field].Length > 0 && !keep.Contains(record[field])))
+                if (delete.Success)
+                    _table.Records.RemoveAll(other);
+                else
+                    foreach (string[] record in _table.Records.FindAll(other))
                         record[field] = string.Empty;
             }
             else if (update.Success)
