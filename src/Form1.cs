@@ -157,7 +157,7 @@ namespace SplitProvider2
                     {
                         // Tables fill 0–50% when letters will also be removed, otherwise 0–100%.
                         // With 10 tables and letters on, the 5th table reports 25.
-                        int percentProgress = (int)(((double)dbIndex++ / (double)dbCount) * (userData.RemoveLetters ? 50.0 : 100.0));
+                        int percentProgress = (int)(((double)dbIndex++ / dbCount) * (userData.RemoveLetters ? 50.0 : 100.0));
 
                         if (worker.WorkerReportsProgress) worker.ReportProgress(percentProgress, dbFile.Name);
 
@@ -229,7 +229,7 @@ namespace SplitProvider2
                 // Build associated list
                 foreach (LetterData letter in serverLetterTable)
                 {
-                    string filePath = (string)letter.Filename;
+                    string filePath = letter.Filename;
 
                     // Strips off leading backslash if it exists
                     // Keep in mind visit letters are likely monthly subfolders
@@ -260,7 +260,7 @@ namespace SplitProvider2
                     // Letter folders fill 50–100%. The index starts at 0, so with 13 folders the
                     // first reports 50 and the last about 96. The final 100 comes from the finish
                     // report.
-                    int percentProgress = (int)(((double)letterFolderIndex++ / (double)letterFolderCount) * 50.0 + 50.0);
+                    int percentProgress = (int)(((double)letterFolderIndex++ / letterFolderCount) * 50.0 + 50.0);
 
                     if (worker.WorkerReportsProgress) worker.ReportProgress(percentProgress, string.Format("Letters {0}", serverLetterFolderName));
 
