@@ -128,13 +128,13 @@ namespace SplitProvider2
                 int currIndex = 1;
                 // Maps each new sequential id, starting at 1 in selection order, to the old id it
                 // replaces. For example, selecting ids 7, 3 and 12 gives {1:7, 2:3, 3:12}.
-                Dictionary<int, int> providerUpates = userData.ProviderIds.ToDictionary(id => currIndex++);
+                Dictionary<int, int> providerUpdates = userData.ProviderIds.ToDictionary(id => currIndex++);
 
                 // Each old id is first set to the negative of its new id and only then to the new id,
                 // so no update matches an id that an earlier one has just set. Selecting ids 2 and 1
                 // gives {-1:2, -2:1} and then {1:-1, 2:-2}.
-                List<KeyValuePair<int, int>> providerUpdateSteps = providerUpates.Select(update => new KeyValuePair<int, int>(-update.Key, update.Value))
-                    .Concat(providerUpates.Select(update => new KeyValuePair<int, int>(update.Key, -update.Key))).ToList();
+                List<KeyValuePair<int, int>> providerUpdateSteps = providerUpdates.Select(update => new KeyValuePair<int, int>(-update.Key, update.Value))
+                    .Concat(providerUpdates.Select(update => new KeyValuePair<int, int>(update.Key, -update.Key))).ToList();
 
                 // Add PATIENT.DB here because it's too difficult to track down its provider id references
                 string[] providerIdFields = new string[] { "PROVIDER INDEX", "PROVIDERINDEX", "PROVIDERID" };
